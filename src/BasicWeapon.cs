@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the base Fire and Update unchanged.
+/// </summary>
+public class BasicWeapon : A_Weapon {
+
+}

@@ -1,0 +1,8 @@
+public enum BridgeStatus
+{
+    /// <summary>
+    /// OPEN is the default value, 0.
+    /// </summary>
+    OPEN,
+    CLOSED
+}
