@@ -1,0 +1,73 @@
+// Stand-in for the NGUI interface library's tweens: not the real NGUI. An enabled tween moves
+// its factor from 0 to 1 over its duration, applies from..to at that factor, then stops.
+using UnityEngine;
+
+public abstract class UITweener : MonoBehaviour
+{
+	float direction = 1f;
+
+	public float duration = 1f;
+	public bool ignoreTimeScale = true;
+	public float factor;
+
+	void Update()
+	{
+		float delta = ignoreTimeScale ? Engine.FrameTime : Time.deltaTime;
+		factor = Mathf.Clamp01(factor + direction * (duration > 0 ? delta / duration : 1f));
+		Sample(factor);
+		if (factor == (direction > 0 ? 1f : 0f))
+			enabled = false;
+	}
+
+	protected abstract void Sample(float f);
+
+	/// <summary>Back to the start of its direction, applied at once.</summary>
+	public void ResetToBeginning()
+	{
+		factor = direction > 0 ? 0f : 1f;
+		Sample(factor);
+	}
+
+	public void Play(bool forward)
+	{
+		direction = forward ? 1f : -1f;
+		enabled = true;
+	}
+}
+
+public class TweenPosition : UITweener
+{
+	public Vector3 from, to;
+	protected override void Sample(float f) { transform.localPosition = from + (to - from) * f; }
+}
+
+public class TweenScale : UITweener
+{
+	public Vector3 from = Vector3.one, to = Vector3.one;
+	protected override void Sample(float f) { transform.localScale = from + (to - from) * f; }
+}
+
+public class TweenColor : UITweener
+{
+	public Color from = Color.white, to = Color.white;
+
+	protected override void Sample(float f)
+	{
+		UIWidget widget = GetComponent<UIWidget>();
+		if (widget != null)
+			widget.color = Color.Lerp(from, to, f);
+	}
+}
+
+public class UIPlayTween : MonoBehaviour
+{
+	/// <summary>The object whose tweens play; this object when none is set.</summary>
+	public GameObject tweenTarget;
+
+	public void Play(bool forward)
+	{
+		GameObject target = tweenTarget != null ? tweenTarget : gameObject;
+		foreach (UITweener tween in target.GetComponents<UITweener>())
+			tween.Play(forward);
+	}
+}
