@@ -8,14 +8,14 @@ public abstract class UITweener : MonoBehaviour
 
 	public float duration = 1f;
 	public bool ignoreTimeScale = true;
-	public float factor;
+	public float tweenFactor;
 
 	void Update()
 	{
 		float delta = ignoreTimeScale ? Engine.FrameTime : Time.deltaTime;
-		factor = Mathf.Clamp01(factor + direction * (duration > 0 ? delta / duration : 1f));
-		Sample(factor);
-		if (factor == (direction > 0 ? 1f : 0f))
+		tweenFactor = Mathf.Clamp01(tweenFactor + direction * (duration > 0 ? delta / duration : 1f));
+		Sample(tweenFactor);
+		if (tweenFactor == (direction > 0 ? 1f : 0f))
 			enabled = false;
 	}
 
@@ -24,8 +24,8 @@ public abstract class UITweener : MonoBehaviour
 	/// <summary>Back to the start of its direction, applied at once.</summary>
 	public void ResetToBeginning()
 	{
-		factor = direction > 0 ? 0f : 1f;
-		Sample(factor);
+		tweenFactor = direction > 0 ? 0f : 1f;
+		Sample(tweenFactor);
 	}
 
 	public void Play(bool forward)
