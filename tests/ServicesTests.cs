@@ -6,8 +6,6 @@ using Xunit;
 
 public class ServicesTests : Scene
 {
-	static UILabel Label(string name, GameObject parent = null) { return Make(name, Vector3.zero, parent).AddComponent<UILabel>(); }
-
 	static ParseInitializerSingleton Services(bool signedIn)
 	{
 		Engine.FacebookAccount = new Engine.FacebookUser { Id = "1001", Name = "Robin", Token = "token" };
@@ -22,45 +20,11 @@ public class ServicesTests : Scene
 	}
 
 	GUIMission mission;
-
-	/// <summary>The Success and Failure scenes: the results screen.</summary>
-	void Results()
-	{
-		mission = Make("Mission").AddComponent<GUIMission>();
-		mission.SessionPlayerNameInput = Make("Name").AddComponent<UIInput>();
-		mission.SubmitLoginButton = Make("Login").AddComponent<UIButton>();
-		mission.SubmitLoggedInSprite = Make("LoggedIn");
-		mission.EnemiesKilled = Label("Killed");
-		mission.HealthBonus = Label("HealthBonus");
-		mission.TimeBonus = Label("TimeBonus");
-		mission.CleanSweepBonus = Label("CleanSweep");
-		mission.PreviousLevelScore = Label("Previous");
-		mission.FinalScore = Label("Final");
-		mission.ProfanityMessage = Make("Warning").AddComponent<TweenScale>();
-		mission.ProfanityMessage.enabled = false;
-	}
-
 	GUILeaderboard board;
 
-	void Leaderboard()
-	{
-		GameObject row = Engine.Asset(new GameObject("Row"));
-		GUILeaderboardItem item = row.AddComponent<GUILeaderboardItem>();
-		item.Rank = Label("Rank", row);
-		item.Name = Label("Player", row);
-		item.Score = Label("Points", row);
-		item.Current = Make("Current", Vector3.zero, row).AddComponent<UISprite>();
-		board = Make("Board").AddComponent<GUILeaderboard>();
-		board.Item = item;
-		board.ScrollView = Make("View").AddComponent<UIScrollView>();
-		board.ItemParent = Make("Rows", Vector3.zero, board.ScrollView.gameObject);
-		board.Ranking = Label("Ranking");
-		board.Score = Label("Score");
-		board.LevelName = Label("Level");
-		board.RankingText = Label("RankingText");
-		board.RankingText.gameObject.SetActive(false);
-		board.spinner = Make("Spinner").AddComponent<UISprite>();
-	}
+	void Results() { mission = Scenes.Results(); }
+
+	void Leaderboard() { board = Scenes.Leaderboard(); }
 
 	static void Scores(params int[] scores)
 	{
