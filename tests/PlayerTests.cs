@@ -37,8 +37,8 @@ public class PlayerTests : Scene
 		Engine.Keys.Add(KeyCode.S);
 		Engine.Keys.Add(KeyCode.LeftArrow);
 		Step(20);
-		Assert.True(Vector3.Dot(player.transform.position - start, heading) < -0.5f);
-		Assert.True(Vector3.Cross(heading, player.transform.forward).y < -0.1f, "turned left");
+		Assert.True(player.transform.InverseTransformDirection(player.transform.position - start).z < -0.5f, "moved back");
+		Assert.True(player.transform.InverseTransformDirection(heading).x > 0.1f, "turned left");
 	}
 
 	static float Peak(Player player, int frames)
@@ -96,7 +96,7 @@ public class PlayerTests : Scene
 		Assert.Equal(far.transform.position, firing.enemyLocatorGobj.transform.position);
 		Assert.Equal("FAR", firing.enemyLocatorText.text);
 		Transform gun = GameObject.FindGameObjectWithTag("Weapon").transform;
-		Assert.True(Vector3.Dot(gun.forward, (far.transform.position - gun.position).normalized) > 0.99f);
+		Assert.True(gun.InverseTransformDirection((far.transform.position - gun.position).normalized).z > 0.99f);
 		Assert.Equal("Behind", player.AudioEventHandlerObject.Speaker.clip.name);
 
 		Object.Destroy(wall);

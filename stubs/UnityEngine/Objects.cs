@@ -82,7 +82,7 @@ namespace UnityEngine
 		public Transform transform { get { return ownTransform; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
-		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		internal bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
 		/// <summary>Active, not destroyed and not part of an asset: the frame loop reaches it.</summary>
 		internal bool Live { get { return !destroyed && activeInHierarchy && !transform.root.gameObject.asset; } }

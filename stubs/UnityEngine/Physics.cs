@@ -77,9 +77,8 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public bool isKinematic;
 		public bool useGravity = true;
-		public float mass = 1f;
 
-		/// <summary>A force the next physics step turns into velocity.</summary>
+		/// <summary>A force the next physics step turns into velocity (every body weighs 1).</summary>
 		public void AddForce(Vector3 force) { this.force += force; }
 	}
 
@@ -150,7 +149,7 @@ namespace UnityEngine
 					continue;
 				if (body.useGravity)
 					body.velocity += gravity * dt;
-				body.velocity += body.force / body.mass * dt;
+				body.velocity += body.force * dt;
 				body.force = Vector3.zero;
 				Vector3 motion = body.velocity * dt;
 				body.transform.position += motion;

@@ -47,7 +47,7 @@ namespace UnityEngine
 		internal readonly string levelName;
 		internal AsyncOperation(string levelName) { this.levelName = levelName; }
 		public float progress { get; internal set; }
-		public bool isDone { get; internal set; }
+		internal bool isDone { get; set; }
 	}
 
 	public static class Application
