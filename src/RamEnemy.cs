@@ -6,9 +6,10 @@ public class RamEnemy : Enemy
 	
 	public override void TakeDamage(float damage, Vector3 push)
 	{
-		// Any hit makes this AI aggro before normal damage handling.
+		// Any hit makes this AI aggro; the damage is taken only while it is not invincible.
 		ai.Agro();
-		base.TakeDamage(damage, push);
+		if(!invincible)
+			base.TakeDamage(damage, push);
 	}	
 	
 	public void SetInvincible(bool invincible)
