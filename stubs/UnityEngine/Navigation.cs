@@ -21,12 +21,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>Each frame, every enabled agent walks level toward its destination at its speed,
-		/// facing where it goes.</summary>
+		/// facing where it goes; a disabled agent drops its destination.</summary>
 		internal static void MoveAll()
 		{
 			foreach (NavMeshAgent agent in Engine.Live().SelectMany(g => g.components).OfType<NavMeshAgent>().ToList())
 			{
-				if (!agent.enabled || !agent.hasTarget || agent.destroyed)
+				if (!agent.enabled)
+					agent.hasTarget = false;
+				if (!agent.hasTarget || agent.destroyed)
 					continue;
 				Vector3 way = agent.target - agent.transform.position;
 				way.y = 0;
