@@ -240,18 +240,49 @@ public class ServicesTests : Scene
 		Assert.Equal(0, services.SessionScore + services.AllPreviousSessionScores);
 	}
 
-	[Fact]
-	public void CurrentRowInTheMiddleScrollsByTheRowsAboveIt()
+	[Theory]
+	[InlineData(10, 5, 48 * 5, "650")]
+	[InlineData(101, 100, 48 * 98, "10")]
+	public void CurrentRowScrollsIntoViewByItsPlaceAndPast100RanksAsDashes(int count, int current, float scroll, string summary)
 	{
 		ParseInitializerSingleton services = Services(false);
-		Scores(10, 20, 30, 40, 50, 60, 70, 80, 90, 100);
+		Scores(Enumerable.Range(1, count).Select(i => i * 10).ToArray());
 		services.SessionGameScoreObjects = ParseObject.GetQuery("SessionGameScore").OrderByDescending("score").FindAsync().Result;
-		services.SessionGameScore = services.SessionGameScoreObjects.ElementAt(5);
+		services.SessionGameScore = services.SessionGameScoreObjects.ElementAt(current);
 		Engine.Scenes["Leaderboard"] = Leaderboard;
 		Application.LoadLevel("Leaderboard");
 		Step(3);
-		Assert.Equal(48 * 5, board.ScrollView.transform.localPosition.y);
-		Assert.Equal("650", board.Ranking.text + board.Score.text);
+		Assert.Equal(scroll, board.ScrollView.transform.localPosition.y);
+		Assert.Equal(summary, board.Ranking.text + board.Score.text);
+		Assert.Equal(current < 100 ? (current + 1).ToString() : "--", board.ItemParent.GetComponentsInChildren<GUILeaderboardItem>()[current].Rank.text);
+	}
+
+	[Fact]
+	public void RetryReloadsTheLevelAndNextBanksOnlyASuccessfulScore()
+	{
+		ParseInitializerSingleton services = Succeeded(true, 1000, 300);
+		Engine.Scenes["juniperHub"] = Engine.Scenes["Chinchilla"] = () => { };
+		mission.OnNextLevel();
+		Step();
+		Assert.Equal("juniperHub", Application.loadedLevelName);
+		Assert.Equal(2801, services.AllPreviousSessionScores);
+		Assert.Equal(1801, services.LevelScores["Aardvark"]);
+		Assert.Equal(0, services.SessionScore);
+
+		services.SessionScore = 50;
+		services.OnFailure(30, 0, 1, 10, "Chinchilla");
+		Step(2);
+		mission.OnNextLevel();
+		Assert.Equal(2801, services.AllPreviousSessionScores);
+		Assert.Equal(0, services.LevelScores["Chinchilla"]);
+		services.OnSuccess(30, 10, 0, 0, "Chinchilla");
+		Step(2);
+		mission.OnShare();
+		Assert.Contains("final", Engine.FacebookFeeds.Single());
+		mission.OnRetryLevel();
+		Step();
+		Assert.Equal("Chinchilla", Application.loadedLevelName);
+		Assert.Equal(string.Empty, services.LevelName);
 	}
 
 	[Fact]

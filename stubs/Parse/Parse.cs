@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Parse
@@ -14,6 +15,10 @@ namespace Parse
 		static int lastId;
 
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+		// The continuations the game attaches run on the thread pool, as the SDK's ran on its own
+		// threads: threads are kept ready so that they run at once while the host steps frames.
+		static ParseObject() { ThreadPool.SetMinThreads(Environment.ProcessorCount + 16, Environment.ProcessorCount + 16); }
 
 		public ParseObject(string className) { ClassName = className; }
 
