@@ -77,4 +77,21 @@ public class EnemyTests : Scene
 		Step(200);
 		Assert.True(spawnedAtPoint() >= 2);
 	}
+
+	[Fact]
+	public void OverkillScoresOnlyTheHealthLeftAndChinchillaKillsLeaveTheCount()
+	{
+		Application.LoadLevel("Chinchilla");
+		Step();
+		Make("Parse").AddComponent<ParseInitializerSingleton>();
+		Hud();
+		PlayerAt();
+		Enemy enemy = Foe<Enemy, BasicAI>("Virus", new Vector3(0, 0.5f, 20), ai => ai.isStatic = true);
+		enemy.maxHealth = 20;
+		Step();
+		enemy.TakeDamage(30, Vector3.zero);
+		Assert.Equal(0, enemy.CurHealth);
+		Assert.Equal("20", GameObject.Find("GameScore").GetComponent<UILabel>().text);
+		Assert.Equal("1 THREATS REMAINING", GameObject.Find("EnemyCount").GetComponent<UILabel>().text);
+	}
 }
