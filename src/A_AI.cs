@@ -51,6 +51,9 @@ public abstract class A_AI : MonoBehaviour {
 		if (CheckPlayerCondition())
 			isStatic = false;
 		
+		// Runs even while static and before the target is used, so a grenade overwrites target
+		// every frame and takes priority over whatever the subclass set before base.Update.
+		CheckGrenade();
 		
 		if (!isStatic) {
 			if (CheckTargetCondition())
@@ -63,10 +66,6 @@ public abstract class A_AI : MonoBehaviour {
 			if (CheckPlayerCondition())
 				ActionAtPlayer();
 		}
-		
-		// Runs even while static, so a grenade overwrites target every frame and takes priority
-		// over whatever the subclass set before base.Update.
-		CheckGrenade();
 			
 	}
 	

@@ -207,12 +207,17 @@ public class PlayerTests : Scene
 		Step(60);
 		Assert.False(blast);
 
-		GrenadeProjectile late = Make("Grenade", new Vector3(0, 1, 1)).AddComponent<GrenadeProjectile>();
+		GrenadeProjectile late = Make("Grenade", new Vector3(4, 1, 3)).AddComponent<GrenadeProjectile>();
+		late.tag = "Grenade";
 		late.deathParticle = Boom();
 		late.explodeTime = 0.5f;
 		late.speed = 0;
+		Vector3 from = struck.transform.position;
 		Step(25);
 		Assert.True(late);
+		Vector3 went = struck.transform.position - from, toGrenade = late.transform.position - from;
+		went.y = toGrenade.y = 0;
+		Assert.True((went.normalized - toGrenade.normalized).magnitude < 0.1f, "a chaser heads for the grenade, not the player");
 		Step(10);
 		Assert.False(late);
 		Assert.NotNull(GameObject.Find("Boom(Clone)"));
