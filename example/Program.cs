@@ -21,7 +21,9 @@ static class Program
 		Scenes.PlayerAt();
 		Scenes.Hud();
 		GameObject timer = Scenes.Label("Timer").gameObject;
-		timer.AddComponent<TweenColor>().enabled = false;
+		TweenColor flash = timer.AddComponent<TweenColor>();
+		flash.style = UITweener.Style.PingPong;
+		flash.enabled = false;
 		timer.AddComponent<GUIGameTimer>();
 		Scenes.Foe<Enemy, BasicAI>("Worm", new Vector3(-2, 0.5f, 6), ai => ai.isStatic = true, false).maxHealth = 30;
 		Scenes.Foe<Enemy, BasicAI>("Trojan", new Vector3(2.5f, 0.5f, 8), ai => ai.isStatic = true, false).maxHealth = 30;

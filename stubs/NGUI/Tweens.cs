@@ -1,11 +1,15 @@
 // Stand-in for the NGUI interface library's tweens: not the real NGUI. An enabled tween moves
-// its factor from 0 to 1 over its duration, applies from..to at that factor, then stops.
+// its factor from 0 to 1 over its duration and applies from..to at that factor; by its style it
+// then stops (Once), starts again from the beginning (Loop) or turns back at each end (PingPong).
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
+	public enum Style { Once, Loop, PingPong }
+
 	float direction = 1f;
 
+	public Style style = Style.Once;
 	public float duration = 1f;
 	public bool ignoreTimeScale = true;
 	public float tweenFactor;
@@ -13,9 +17,17 @@ public abstract class UITweener : MonoBehaviour
 	void Update()
 	{
 		float delta = ignoreTimeScale ? Engine.FrameTime : Time.deltaTime;
-		tweenFactor = Mathf.Clamp01(tweenFactor + direction * (duration > 0 ? delta / duration : 1f));
+		float f = tweenFactor + direction * (duration > 0 ? delta / duration : 1f);
+		if (style == Style.Loop && (f > 1f || f < 0f))
+			f -= Mathf.FloorToInt(f);
+		else if (style == Style.PingPong && (f > 1f || f < 0f))
+		{
+			f = f > 1f ? 2f - f : -f;
+			direction = -direction;
+		}
+		tweenFactor = Mathf.Clamp01(f);
 		Sample(tweenFactor);
-		if (tweenFactor == (direction > 0 ? 1f : 0f))
+		if (style == Style.Once && tweenFactor == (direction > 0 ? 1f : 0f))
 			enabled = false;
 	}
 
