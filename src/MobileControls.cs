@@ -129,13 +129,13 @@ public class MobileControls : MonoBehaviour
                     }
                     else
                         weaponScript.anim.SetBool("isMoving", false);
-
-                    xDiff = Mathf.Clamp(currentMoveTouchPositionMouse.x - startMoveTouchPositionMouse.x, -maxTurnSpeed, maxTurnSpeed);
-                    yDiff = Mathf.Clamp(currentMoveTouchPositionMouse.y - startMoveTouchPositionMouse.y, -maxMoveSpeed, maxMoveSpeed);
                 }
                 else if (Input.GetMouseButtonDown(0))
                     if (JumpAreaPressed(Input.mousePosition) && controller.isGrounded)
                         Jump();
+
+                xDiff = Mathf.Clamp(currentMoveTouchPositionMouse.x - startMoveTouchPositionMouse.x, -maxTurnSpeed, maxTurnSpeed);
+                yDiff = Mathf.Clamp(currentMoveTouchPositionMouse.y - startMoveTouchPositionMouse.y, -maxMoveSpeed, maxMoveSpeed);
 
                 // Keys add on top of the mouse value; the clamp is not reapplied, so mouse plus
                 // key can exceed maxTurnSpeed.

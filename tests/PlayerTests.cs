@@ -39,6 +39,19 @@ public class PlayerTests : Scene
 		Step(20);
 		Assert.True(player.transform.InverseTransformDirection(player.transform.position - start).z < -0.5f, "moved back");
 		Assert.True(player.transform.InverseTransformDirection(heading).x > 0.1f, "turned left");
+		Assert.Equal(Walk(player, 200), Walk(player, 800), 3);
+	}
+
+	/// <summary>How far W held for 30 frames moves the player, with the mouse resting at x.</summary>
+	static float Walk(Player player, float x)
+	{
+		Engine.Keys.Clear();
+		Engine.MousePosition = new Vector3(x, 384, 0);
+		Step(5);
+		Vector3 start = player.transform.position;
+		Engine.Keys.Add(KeyCode.W);
+		Step(30);
+		return (player.transform.position - start).magnitude;
 	}
 
 	static float Peak(Player player, int frames)
