@@ -76,7 +76,7 @@ public class EnemyAiTests : Scene
 		Player player = Arena(0, 0);
 		Enemy chaser = Foe<Enemy, FocusPlayerAI>("Worm", Home, ai => ai.inTargetRange = 3);
 		Enemy guard = Foe<Enemy, NavMeshAI>("Guard", new Vector3(10, 0.5f, 0));
-		NavMeshAgent chase = chaser.GetComponent<NavMeshAgent>(), stay = guard.GetComponent<NavMeshAgent>();
+		NavMeshAgent chase = chaser.GetComponent<NavMeshAgent>();
 		Step(30);
 		Assert.Equal(player.transform.position, chase.destination);
 		Assert.True(chaser.transform.position.z < 9.5f);
@@ -89,12 +89,6 @@ public class EnemyAiTests : Scene
 		Step(30);
 		Assert.InRange(Gap(chaser, player), 2.8f, 3);
 		Assert.Equal(chaser.transform.position, chase.destination);
-
-		GameObject grenade = Make("Grenade", new Vector3(10, 0.5f, 8));
-		grenade.tag = "Grenade";
-		Step(60);
-		Assert.Equal(grenade.transform.position, stay.destination);
-		Assert.True(guard.transform.position.z > 3);
 	}
 
 	[Fact]

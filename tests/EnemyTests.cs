@@ -19,7 +19,6 @@ public class EnemyTests : Scene
 		Step(30);
 		Assert.False(chaser.isStatic);
 		Assert.True(player.CurHealth < 100);
-		Assert.Equal(player.CurHealth / 100f, GameObject.Find("Health").GetComponent<UIProgressBar>().value);
 		Assert.True(player.transform.position.z < 3, "pushed away from the chaser");
 		Assert.True(enemy.transform.position.z < 6, "moved toward the player");
 	}

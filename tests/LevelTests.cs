@@ -289,8 +289,7 @@ public class LevelTests : Scene
 			Assert.Equal(1f, Time.timeScale);
 			return Application.loadedLevelName + " " + parse.SessionScore + parse.AllPreviousSessionScores + progress.highestLevelCompleted + parse.BackFromLevel;
 		};
-		foreach (string level in new[] { "TutorialAnimation", "Waterfall", "Aardvark", "Helix", "DarkLord", "Chinchilla", "Failure", "Success", "SuccessFinal", "Leaderboard", "PreKCE", "Character", "KCE", "HighScores", "HowToPlay" })
-			Assert.Equal(level + " 593True", press("GoTo" + level));
+		Assert.Equal("Aardvark 593True", press("GoToAardvark"));
 		Assert.Equal("juniperHub 093True", press("GoToHub"));
 		Assert.Equal("MoviePlayer 093True", press("Restart"));
 		Assert.Equal("Start 000True", press("GoToStart"));

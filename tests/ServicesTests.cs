@@ -245,13 +245,12 @@ public class ServicesTests : Scene
 	[InlineData(101, 100, 48 * 98, "10")]
 	public void CurrentRowScrollsIntoViewByItsPlaceAndPast100RanksAsDashes(int count, int current, float scroll, string summary)
 	{
-		ParseInitializerSingleton services = Services(false);
-		Scores(Enumerable.Range(1, count).Select(i => i * 10).ToArray());
-		services.SessionGameScoreObjects = ParseObject.GetQuery("SessionGameScore").OrderByDescending("score").FindAsync().Result;
-		services.SessionGameScore = services.SessionGameScoreObjects.ElementAt(current);
-		Engine.Scenes["Leaderboard"] = Leaderboard;
-		Application.LoadLevel("Leaderboard");
-		Step(3);
+		int mine = (count - current) * 10;
+		Succeeded(true, 0, mine - 1501, Enumerable.Range(1, count).Select(i => i * 10).Where(s => s != mine).ToArray());
+		mission.SessionPlayerNameInput.value = "Ace";
+		mission.OnSubmit();
+		Step();
+		StepUntil(() => board.spinner == null);
 		Assert.Equal(scroll, board.ScrollView.transform.localPosition.y);
 		Assert.Equal(summary, board.Ranking.text + board.Score.text);
 		Assert.Equal(current < 100 ? (current + 1).ToString() : "--", board.ItemParent.GetComponentsInChildren<GUILeaderboardItem>()[current].Rank.text);

@@ -71,7 +71,7 @@ namespace Facebook
 {
 	public delegate void InitDelegate();
 
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET, POST }
 
 	namespace MiniJSON
 	{

@@ -73,13 +73,10 @@ public class TweenColor : UITweener
 
 public class UIPlayTween : MonoBehaviour
 {
-	/// <summary>The object whose tweens play; this object when none is set.</summary>
-	public GameObject tweenTarget;
-
+	/// <summary>Plays the tweens on this object.</summary>
 	public void Play(bool forward)
 	{
-		GameObject target = tweenTarget != null ? tweenTarget : gameObject;
-		foreach (UITweener tween in target.GetComponents<UITweener>())
+		foreach (UITweener tween in GetComponents<UITweener>())
 			tween.Play(forward);
 	}
 }

@@ -105,7 +105,6 @@ namespace Parse
 				user["facebookId"] = userId;
 				user.SaveAsync();
 			}
-			user["accessToken"] = accessToken;
 			ParseUser.CurrentUser = user;
 			return Task.FromResult(user);
 		}

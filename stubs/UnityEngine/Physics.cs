@@ -92,8 +92,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public float distance;
 	}
 
 	public static class Physics
@@ -213,7 +211,7 @@ namespace UnityEngine
 				if (Enters(c.bounds, origin, d, out t) && t <= nearest)
 				{
 					nearest = t;
-					hitInfo = new RaycastHit { collider = c, point = origin + d * t, distance = t };
+					hitInfo = new RaycastHit { collider = c };
 					found = true;
 				}
 			}

@@ -13,7 +13,7 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
@@ -40,7 +40,7 @@ namespace UnityEngine
 		public static int height { get { return Engine.ScreenHeight; } }
 	}
 
-	public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }
+	public enum RuntimePlatform { OSXEditor, WindowsEditor, Android }
 
 	public sealed class AsyncOperation : YieldInstruction
 	{
@@ -93,7 +93,7 @@ namespace UnityEngine
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+	public enum FullScreenMovieControlMode { CancelOnInput, Hidden }
 
 	/// <summary>The device: movies and vibrations are logged on Engine.</summary>
 	public static class Handheld

@@ -62,8 +62,6 @@ namespace UnityEngine
 		internal Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
@@ -88,14 +86,7 @@ namespace UnityEngine
 
 		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(xAngle, yAngle, zAngle, Space.Self); }
 
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-		{
-			Quaternion turn = Quaternion.Euler(xAngle, yAngle, zAngle);
-			if (relativeTo == Space.Self)
-				localRot = localRot * turn;
-			else
-				rotation = turn * rotation;
-		}
+		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { localRot = localRot * Quaternion.Euler(xAngle, yAngle, zAngle); }
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
