@@ -77,7 +77,7 @@ public static class Scenes
 	}
 
 	/// <summary>The player as the levels hold it, standing on the floor at (x, 1, z).</summary>
-	public static Player PlayerAt(float x = 0, float z = 0)
+	public static Player PlayerAt(float x = 0, float z = 0, GunType gunType = GunType.BULLET)
 	{
 		Gun();
 		GameObject p = new GameObject("Player");
@@ -99,7 +99,7 @@ public static class Scenes
 		moves.pointerImages = new DirectionalPointers { up = Picture(), down = Picture(), left = Picture(), right = Picture() };
 		moves.damageMesh = damage;
 		FiringControls firing = p.AddComponent<FiringControls>();
-		firing.gunType = GunType.BULLET;
+		firing.gunType = gunType;
 		firing.gunLocation = Make("GunLocation", new Vector3(0.4f, 0.5f, 0.5f), p).transform;
 		firing.enemyLocatorGobj = Make("Locator", Vector3.zero, p);
 		firing.enemyLocatorText = Make("LocatorText", Vector3.zero, p).AddComponent<TextMesh>();

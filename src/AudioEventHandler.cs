@@ -169,7 +169,7 @@ public class AudioEventHandler : MonoBehaviour
             {
                 var random = UnityEngine.Random.Range(0f, 1.0f);
                 // Scales the roll to a list position. With 4 clips, 0.6 gives index 2.
-                var randomIndex = (int)(random * simpleAudio.AudioList.Count);
+                var randomIndex = Mathf.Min((int)(random * simpleAudio.AudioList.Count), simpleAudio.AudioList.Count - 1);
 
 				if (noDelete)
 				{
@@ -229,7 +229,7 @@ public class AudioEventHandler : MonoBehaviour
                 if (enemyAudio != null && enemyAudio.AudioList.Count > 0)
                 {
                     var random = UnityEngine.Random.Range(0.0f, 1.0f);
-                    var randomIndex = (int)(random * enemyAudio.AudioList.Count);
+                    var randomIndex = Mathf.Min((int)(random * enemyAudio.AudioList.Count), enemyAudio.AudioList.Count - 1);
         
 					Speaker.Stop();
                     Speaker.clip = enemyAudio.AudioList[randomIndex];

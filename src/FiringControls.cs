@@ -131,10 +131,10 @@ public class FiringControls : MonoBehaviour
 			GameObject Load = Resources.Load(path, typeof(GameObject)) as GameObject;
 			Gun = Instantiate(Load, gunLocation.transform.position, gunLocation.transform.rotation) as GameObject;
 			Gun.transform.parent = transform;
+			weaponScript = Gun.GetComponent<A_Weapon>();
 		}
 		
 		
-		weaponScript = Gun.GetComponent<A_Weapon>();
 		// Layout assumes a 1024-wide screen: at 2048 wide, widthScale is 2 and a 64-pixel button
 		// draws 128 pixels square. Height also uses widthScale, so the aspect is kept.
 		widthScale = Screen.width/1024.0f;
@@ -164,7 +164,7 @@ public class FiringControls : MonoBehaviour
 		{
 			// autoFireOn allows only one AutoFire coroutine at a time and is cleared only when it
 			// ends.
-			if (oneHandMode && !autoFireOn)
+			if (oneHandMode && !autoFireOn && weaponScript != null)
 			{
 				autoFireOn = true;
 				StartCoroutine(AutoFire());				// Fire shots constantly
@@ -173,7 +173,8 @@ public class FiringControls : MonoBehaviour
 			// Gun look at target...
 			Vector3 targetPosition = (t.RendererGameObject != null) ? t.RendererGameObject.renderer.bounds.center : t.gameObject.transform.position;
 			// Aimed from the gun's position, at the enemy's render bounds centre when it has one.
-			forward = targetPosition - Gun.transform.position;
+			if (Gun != null)
+				forward = targetPosition - Gun.transform.position;
 			forward = forward.normalized;
 			
 			// Raise behind you event
@@ -204,7 +205,8 @@ public class FiringControls : MonoBehaviour
 		Quaternion lookRotation = Quaternion.LookRotation(forward, Vector3.up);
 		// Eases toward the aim at 5 × deltaTime per step instead of snapping. With no target it
 		// returns to the player's forward.
-		Gun.transform.rotation = Quaternion.Slerp(Gun.transform.rotation, lookRotation, 5.0f * Time.deltaTime);
+		if (Gun != null)
+			Gun.transform.rotation = Quaternion.Slerp(Gun.transform.rotation, lookRotation, 5.0f * Time.deltaTime);
 	}
 	
 	// Started by FixedUpdate in one hand mode; fires while a target is locked.
@@ -241,7 +243,7 @@ public class FiringControls : MonoBehaviour
 					// Attack, Position
 					if (finger.position.x > Screen.width * 0.5f)
 					{
-						if(finger.position.y < Screen.height/2)
+						if(finger.position.y < Screen.height/2 && weaponScript != null)
 						{
 							attackAlpha.a = 0.5f;
 							switch(finger.phase)
@@ -280,7 +282,7 @@ public class FiringControls : MonoBehaviour
 				{
 					if (Input.mousePosition.x > Screen.width * 0.5f)
 					{
-						if(Input.mousePosition.y < Screen.height/2)
+						if(Input.mousePosition.y < Screen.height/2 && weaponScript != null)
 						{
 							// create missile and fire
 							if (Input.GetMouseButtonDown(0))

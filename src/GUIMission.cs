@@ -120,9 +120,10 @@ public class GUIMission : MonoBehaviour
 			}
 			else
 			{
-				SessionPlayerNameInput.value = ParseComponent.FacebookPlayerName;
+				if (SessionPlayerNameInput != null)
+					SessionPlayerNameInput.value = ParseComponent.FacebookPlayerName;
 				Debug.Log (" No Session Player Name was entered ");
-				ParseComponent.OnSessionPlayerName(SessionPlayerNameInput.value);
+				ParseComponent.OnSessionPlayerName(ParseComponent.FacebookPlayerName);
 			}
 		}
 		else

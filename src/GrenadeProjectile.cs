@@ -21,8 +21,8 @@ public class GrenadeProjectile : A_Projectile
         if(deathParticle != null)
         {
             var myDeath = Instantiate(deathParticle, transform.position, transform.rotation) as GameObject;
-            Destroy(this.gameObject);
         }
+        Destroy(this.gameObject);
     }
 
     /// <summary>

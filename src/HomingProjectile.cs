@@ -29,6 +29,8 @@ public class HomingProjectile : A_Projectile
 	// Update is called once per frame
 	protected override void Update () 
     {
+        // Enemies destroyed inside the trigger send no exit, so they are dropped here.
+        enemies.RemoveAll(enemy => enemy == null);
         if(enemies.Count == 0)
         {
             rigidbody.AddForce(player.transform.forward * speed * Time.deltaTime);
@@ -44,8 +46,8 @@ public class HomingProjectile : A_Projectile
         if(deathParticle != null)
         {
             var myDeath = Instantiate(deathParticle, transform.position, transform.rotation) as GameObject;
-            Destroy(this.gameObject);
         }
+        Destroy(this.gameObject);
     }
 
     protected override void OnTriggerEnter(Collider other)

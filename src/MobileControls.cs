@@ -46,7 +46,10 @@ public class MobileControls : MonoBehaviour
         xScreenScale = Screen.width / 1280.0f;
         yScreenScale = Screen.height / 800.0f;
 
-        weaponScript = GameObject.FindGameObjectWithTag("Weapon").GetComponent<A_Weapon>();
+        // A player with gun type NONE has no weapon, so the animator calls are skipped.
+        GameObject weapon = GameObject.FindGameObjectWithTag("Weapon");
+        if (weapon != null)
+            weaponScript = weapon.GetComponent<A_Weapon>();
 	}
 	
 	/// <summary>
@@ -118,7 +121,8 @@ public class MobileControls : MonoBehaviour
                     else if (Input.GetMouseButton(0))
                     {
                         // Set while held, so the weapon animator must expose an isMoving bool.
-                        weaponScript.anim.SetBool("isMoving", true);
+                        if (weaponScript != null)
+                            weaponScript.anim.SetBool("isMoving", true);
                         currentMoveTouchPositionMouse = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
                     }
 
@@ -127,7 +131,7 @@ public class MobileControls : MonoBehaviour
                         startMoveTouchPositionMouse = Vector2.zero;
                         currentMoveTouchPositionMouse = Vector2.zero;
                     }
-                    else
+                    else if (weaponScript != null)
                         weaponScript.anim.SetBool("isMoving", false);
                 }
                 else if (Input.GetMouseButtonDown(0))
@@ -162,7 +166,8 @@ public class MobileControls : MonoBehaviour
                 // If there is no input, stop moving;
                 isTouchDown = false;
                 status = "Ended ";
-                weaponScript.anim.SetBool("isMoving", false);
+                if (weaponScript != null)
+                    weaponScript.anim.SetBool("isMoving", false);
             }
 
             // Dead zone removes small input and shifts the rest toward zero; with deadZone 30,
@@ -216,7 +221,8 @@ public class MobileControls : MonoBehaviour
             case TouchPhase.Moved:
                 currentMoveTouchPosition = touch.position;
                 status = "Moved ";
-                weaponScript.anim.SetBool("isMoving", true);
+                if (weaponScript != null)
+                    weaponScript.anim.SetBool("isMoving", true);
                 break;
 
             case TouchPhase.Stationary:
@@ -227,7 +233,8 @@ public class MobileControls : MonoBehaviour
             case TouchPhase.Ended:
                 isTouchDown = false;
                 status = "Ended ";
-                weaponScript.anim.SetBool("isMoving", false);
+                if (weaponScript != null)
+                    weaponScript.anim.SetBool("isMoving", false);
                 break;
 
             default:

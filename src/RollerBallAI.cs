@@ -101,13 +101,12 @@ public class RollerBallAI : NavMeshAI
 					StartCoroutine(SpawnBubbles());
 					Spawned = true;
 				}
-				// Leaving attackRange+1 ends the attack but leaves the coroutine running, so its
-				// final reset of Spawned still happens later.
+				// Leaving attackRange+1 ends the attack but leaves the coroutine running; only its
+				// final reset of Spawned, after the cooldown, lets another attack start.
 				if((transform.position - player.transform.position).magnitude > attackRange+1 )
 				{			
 					Transition(RollerBallState.ROAMING);
 					StartNavMesh();
-					Spawned = false;
 				}
 				else
 				{

@@ -248,6 +248,11 @@ public class EnemyAiTests : Scene
 		Assert.True(agent.enabled);
 		Assert.NotEqual(player.transform.position, agent.destination);
 		Assert.False(anim.GetBool("isPlayerClose"));
+		Near(player, roller, -8);
+		StepUntil(() => !agent.enabled, 120);
+		Step(60);
+		Assert.Equal(4, spawner.spawnedEnemies.Count);
+		StepUntil(() => spawner.spawnedEnemies.Count == 6, 300);
 	}
 
 	[Fact]

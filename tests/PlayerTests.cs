@@ -118,6 +118,15 @@ public class PlayerTests : Scene
 		near.transform.position = far.transform.position = new Vector3(0, 0.5f, -5);
 		Step(2);
 		Assert.False(firing.enemyLocatorGobj.activeSelf || firing.enemyLocatorTextBG.enabled);
+
+		Object.Destroy(player.gameObject);
+		Step();
+		firing = PlayerAt(gunType: GunType.NONE).GetComponent<FiringControls>();
+		near.transform.position = new Vector3(0, 0.5f, 4);
+		Finger(TouchPhase.Began, 900, 100);
+		Step(2);
+		Assert.Equal("NEAR", firing.enemyLocatorText.text);
+		Assert.Empty(Bullets());
 	}
 
 	static GameObject[] Bullets() { return System.Array.FindAll(GameObject.FindGameObjectsWithTag("Projectile"), g => g.name == "Bullet(Clone)"); }
@@ -254,9 +263,12 @@ public class PlayerTests : Scene
 		Step(30);
 		Assert.True(missile.rigidbody.velocity.z > 0 && missile.rigidbody.velocity.x == 0, "drifts along the player's facing");
 
+		Enemy gone = Foe<Enemy, BasicAI>("Gone", new Vector3(-4, 1, 4), ai => ai.isStatic = true);
+		Step(2);
 		Foe<Enemy, BasicAI>("Target", new Vector3(4, 1, 4), ai => ai.isStatic = true);
+		Object.Destroy(gone.gameObject);
 		Step(30);
-		Assert.True(missile.rigidbody.velocity.x > 0, "steers to the enemy");
+		Assert.True(missile.rigidbody.velocity.x > 0, "steers to the enemy left in range");
 		Step(90);
 		Assert.False(missile);
 		Assert.True((GameObject.Find("Boom(Clone)").transform.position - new Vector3(4, 1, 4)).magnitude < 1);
