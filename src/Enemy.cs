@@ -78,7 +78,7 @@ protected override void Death()
         player.RaiseParametricAudioEvent(ParametricAudioEventType.KILLED, GetAudioEventEnemyType());
     }
         
-    PlaySound((uint)0);
+    PlaySound(0);
 	
 	// AI, agent and colliders are shut off first so the dying enemy can neither move nor deal or
 	// take more hits.

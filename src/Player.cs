@@ -85,7 +85,7 @@ public class Player : A_Character {
                 Enemy FoundEnemy = g.GetComponent<Enemy>();
                 if(FoundEnemy != null)
                 {
-                    EnemyRemaining += (float)FoundEnemy.CurHealth;
+                    EnemyRemaining += FoundEnemy.CurHealth;
                 }
                 else
                 {
@@ -111,7 +111,7 @@ public class Player : A_Character {
             {
                 // Unlike LoadFailure, this assumes every "Enemy"-tagged object has an Enemy
                 // component.
-                EnemyRemaining += (float)g.GetComponent<Enemy>().CurHealth;
+                EnemyRemaining += g.GetComponent<Enemy>().CurHealth;
             }
 
             ParseInitializer.OnSuccess(curHealth, SessionTimer, EnemyTags.Length, EnemyRemaining, Application.loadedLevelName);
@@ -129,7 +129,7 @@ public class Player : A_Character {
             float EnemyRemaining = 0;
             foreach(GameObject g in EnemyTags)
             {
-                EnemyRemaining += (float)g.GetComponent<Enemy>().CurHealth;
+                EnemyRemaining += g.GetComponent<Enemy>().CurHealth;
             }
 
             ParseInitializer.OnSuccessFinal(curHealth, SessionTimer, EnemyTags.Length, EnemyRemaining, Application.loadedLevelName);
