@@ -20,7 +20,7 @@ public class GrenadeProjectile : A_Projectile
     {
         if(deathParticle != null)
         {
-            var myDeath = Instantiate(deathParticle, transform.position, transform.rotation) as GameObject;
+            Instantiate(deathParticle, transform.position, transform.rotation);
         }
         Destroy(this.gameObject);
     }

@@ -45,7 +45,7 @@ public class HomingProjectile : A_Projectile
     {
         if(deathParticle != null)
         {
-            var myDeath = Instantiate(deathParticle, transform.position, transform.rotation) as GameObject;
+            Instantiate(deathParticle, transform.position, transform.rotation);
         }
         Destroy(this.gameObject);
     }

@@ -119,8 +119,7 @@ public class Suit_AI : NavMeshAI
 				if(timer >= 1f)
 				{	
 					tailCollider.gameObject.transform.parent = transform;
-					Vector3 temp = tailCollider.gameObject.transform.localPosition;
-					tailCollider.gameObject.transform.localPosition = temp + new Vector3(0f,0f,0.1f);
+					tailCollider.gameObject.transform.localPosition += new Vector3(0f,0f,0.1f);
 					tailCollider.gameObject.transform.LookAt(player.transform);
 				}
 

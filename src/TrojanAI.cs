@@ -50,9 +50,7 @@ public class TrojanAI : NavMeshAI {
 				if(state != TrojanEnemyState.TROJAN)
 				{
 					state = TrojanEnemyState.TROJAN;
-					Mesh mesh = null;
-					mesh = TrojanMesh.GetComponent<MeshFilter>().mesh;
-					GetComponent<MeshFilter>().mesh = mesh;
+					GetComponent<MeshFilter>().mesh = TrojanMesh.GetComponent<MeshFilter>().mesh;
 				}
 				
 				SetTarget(curTarget);
