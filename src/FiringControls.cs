@@ -57,13 +57,13 @@ public class FiringControls : MonoBehaviour
 			{
 				// Squared distance, compared against toTargetVector.sqrMagnitude.
 				float closest = 999;
-				Enemy e = null;
+				Enemy nearest = null;
 				foreach (Collider col in ColliderSet)
 				{
-					Enemy _e = col.gameObject.GetComponent<Enemy>();
-					if (_e == null) continue;
+					Enemy enemy = col.gameObject.GetComponent<Enemy>();
+					if (enemy == null) continue;
 
-					Vector3 targetPosition = (_e.RendererGameObject != null) ? _e.RendererGameObject.renderer.bounds.center : col.gameObject.transform.position;
+					Vector3 targetPosition = (enemy.RendererGameObject != null) ? enemy.RendererGameObject.renderer.bounds.center : col.gameObject.transform.position;
 					Vector3 toTargetVector = targetPosition - this.transform.position;
 					// apply a raycast to collider to make sure it's not occluded
 					// ignore layer 8 for the raycast
@@ -77,11 +77,11 @@ public class FiringControls : MonoBehaviour
 		        		hit.collider == col) {
 						if (toTargetVector.sqrMagnitude < closest) {
 							closest = toTargetVector.sqrMagnitude;
-							e = _e;
+							nearest = enemy;
 						}
 		        	}
 				}
-				return e;
+				return nearest;
 			} else
 			{
 				return null;
@@ -128,8 +128,8 @@ public class FiringControls : MonoBehaviour
 				}
 			}
 		
-			GameObject Load = Resources.Load(path, typeof(GameObject)) as GameObject;
-			Gun = Instantiate(Load, gunLocation.transform.position, gunLocation.transform.rotation) as GameObject;
+			GameObject gunPrefab = Resources.Load(path, typeof(GameObject)) as GameObject;
+			Gun = Instantiate(gunPrefab, gunLocation.transform.position, gunLocation.transform.rotation) as GameObject;
 			Gun.transform.parent = transform;
 			weaponScript = Gun.GetComponent<A_Weapon>();
 		}

@@ -211,8 +211,7 @@ public class ParseInitializerSingleton : MonoBehaviour
 
 	public void InviteFriends() {
 		if (this.FacebookPlayerName != null ) {
-			FacebookDelegate appRequestCallback = this.AppRequestCallback;
-			FB.AppRequest("Check out this new game Deception Force! Its Amazing." /* message */, null /* to */, string.Empty /*filters*/ , null /* exludeids */, null /*maxrecipients */ ,string.Empty /* data */ , "Awesome Game.. Deception Force!" /* title */, appRequestCallback);
+			FB.AppRequest("Check out this new game Deception Force! Its Amazing." /* message */, null /* to */, string.Empty /*filters*/ , null /* exludeids */, null /*maxrecipients */ ,string.Empty /* data */ , "Awesome Game.. Deception Force!" /* title */, this.AppRequestCallback);
 		}
 	}
 	
@@ -306,9 +305,9 @@ public class ParseInitializerSingleton : MonoBehaviour
 				added = this.AddSessionScoreToIntermediate(gameScore);
 				if (!added) {
 					//make sure your score gets in even if the leaderboard was not loaded.
-					List<ParseObject> x = new List<ParseObject>();
-					x.Add(gameScore);
-					this.SessionGameScoreObjects = x;	
+					List<ParseObject> scores = new List<ParseObject>();
+					scores.Add(gameScore);
+					this.SessionGameScoreObjects = scores;	
 				}
 			}			
 		});
@@ -359,12 +358,11 @@ public class ParseInitializerSingleton : MonoBehaviour
         // which also covers an empty list.
         if( this.IntermediateSessionGameScoreObjects != null ) {
 			bool contains = false;
-			IEnumerable<ParseObject> poEnumerable = this.IntermediateSessionGameScoreObjects;
 			int count = 0;
-			var l = new List<ParseObject>();
-			foreach(ParseObject po in poEnumerable ) {
+			var leaderboard = new List<ParseObject>();
+			foreach(ParseObject po in this.IntermediateSessionGameScoreObjects ) {
 				count++;
-				l.Add(po);
+				leaderboard.Add(po);
 				if( po.ObjectId == sessionGameScore.ObjectId ) {
 					contains = true;	
 			   	}
@@ -372,18 +370,18 @@ public class ParseInitializerSingleton : MonoBehaviour
 			if ( !contains) {
 				UnityEngine.Debug.Log("Had to be added");
 				int index = 0;
-				foreach (ParseObject po in l ) {
+				foreach (ParseObject po in leaderboard ) {
 					if ( po.Get<int>("score") <= sessionGameScore.Get<int>("score") ) {
-						l.Insert(index, sessionGameScore);
+						leaderboard.Insert(index, sessionGameScore);
 						contains = true;
 						break;
 					}
 					index++;
 				}
 				if (!contains) {
-					l.Add(sessionGameScore);
+					leaderboard.Add(sessionGameScore);
 				}
-				this.SessionGameScoreObjects = l;
+				this.SessionGameScoreObjects = leaderboard;
 			} else {
 				// The score is already in the fetched list, so that list is used unchanged.
 				this.SessionGameScoreObjects = this.IntermediateSessionGameScoreObjects;

@@ -75,17 +75,17 @@ public class Player : A_Character {
         // result.
         if(ParseInitializer)
         {
-            GameObject[] EnemyTags = GameObject.FindGameObjectsWithTag("Enemy");
+            GameObject[] Enemies = GameObject.FindGameObjectsWithTag("Enemy");
             
             // Sums CurHealth over all "Enemy"-tagged objects; two enemies with 40 and 25 left
             // report 65.
-            float EnemyRemaining = 0;
-            foreach(GameObject g in EnemyTags)
+            float RemainingEnemyHealth = 0;
+            foreach(GameObject g in Enemies)
             {
                 Enemy FoundEnemy = g.GetComponent<Enemy>();
                 if(FoundEnemy != null)
                 {
-                    EnemyRemaining += FoundEnemy.CurHealth;
+                    RemainingEnemyHealth += FoundEnemy.CurHealth;
                 }
                 else
                 {
@@ -94,7 +94,7 @@ public class Player : A_Character {
                 
             }
 
-            ParseInitializer.OnFailure(curHealth, SessionTimer, EnemyTags.Length, EnemyRemaining, Application.loadedLevelName);
+            ParseInitializer.OnFailure(curHealth, SessionTimer, Enemies.Length, RemainingEnemyHealth, Application.loadedLevelName);
 
         }
     }
@@ -104,17 +104,17 @@ public class Player : A_Character {
     {
         if(ParseInitializer)
         {
-            GameObject[] EnemyTags = GameObject.FindGameObjectsWithTag("Enemy");
+            GameObject[] Enemies = GameObject.FindGameObjectsWithTag("Enemy");
 
-            float EnemyRemaining = 0;
-            foreach(GameObject g in EnemyTags)
+            float RemainingEnemyHealth = 0;
+            foreach(GameObject g in Enemies)
             {
                 // Unlike LoadFailure, this assumes every "Enemy"-tagged object has an Enemy
                 // component.
-                EnemyRemaining += g.GetComponent<Enemy>().CurHealth;
+                RemainingEnemyHealth += g.GetComponent<Enemy>().CurHealth;
             }
 
-            ParseInitializer.OnSuccess(curHealth, SessionTimer, EnemyTags.Length, EnemyRemaining, Application.loadedLevelName);
+            ParseInitializer.OnSuccess(curHealth, SessionTimer, Enemies.Length, RemainingEnemyHealth, Application.loadedLevelName);
         }
 
 
@@ -124,15 +124,15 @@ public class Player : A_Character {
     {
         if(ParseInitializer)
         {
-            GameObject[] EnemyTags = GameObject.FindGameObjectsWithTag("Enemy");
+            GameObject[] Enemies = GameObject.FindGameObjectsWithTag("Enemy");
 
-            float EnemyRemaining = 0;
-            foreach(GameObject g in EnemyTags)
+            float RemainingEnemyHealth = 0;
+            foreach(GameObject g in Enemies)
             {
-                EnemyRemaining += g.GetComponent<Enemy>().CurHealth;
+                RemainingEnemyHealth += g.GetComponent<Enemy>().CurHealth;
             }
 
-            ParseInitializer.OnSuccessFinal(curHealth, SessionTimer, EnemyTags.Length, EnemyRemaining, Application.loadedLevelName);
+            ParseInitializer.OnSuccessFinal(curHealth, SessionTimer, Enemies.Length, RemainingEnemyHealth, Application.loadedLevelName);
         }
 
 
