@@ -19,17 +19,4 @@ namespace AnimationOrTween
 		DisableAfterForward = 1,
 		DisableAfterReverse = -1,
 	}
-
-	/// <summary>
-	/// Conditionally enabling the animated object.
-	/// </summary>
-
-	public enum EnableCondition
-	{
-		/// <summary>
-		/// DoNothing is the default value, 0.
-		/// </summary>
-		DoNothing = 0,
-		EnableThenPlay = 1,
-	}
 }
