@@ -34,7 +34,7 @@ void Start()
 	farClosedPosition = farPiece.transform.position;
 	farOpenPosition = farPiece.transform.position + farPiece.transform.TransformDirection(farOffset);
 	farTargetPosition = farClosedPosition;
-	farStartPosition = farStartPosition;
+	farStartPosition = farClosedPosition;
 }
 
 void Update()
